@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no behaviour of its own.
+/// </summary>
+public class RenderOnlyonCamera : MonoBehaviour {
+
+}
