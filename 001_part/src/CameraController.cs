@@ -5,6 +5,16 @@ using Random = UnityEngine.Random;
 [Serializable]
 public partial class CameraController : MonoBehaviour {
 
+	public GameObject body;
+	private float xAngle;
+	private float yAngle;
+	private float xAngTemp;
+	private float yAngTemp;
+	private float mitadscreenx;
+	private Vector3 firstpoint;
+	private Vector3 secondpoint;
+	private float offsetcamerax;
+
 	public CameraController()
 	{
 		// Field initial value; changeoffset adds to it cumulatively.
