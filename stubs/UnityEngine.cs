@@ -169,7 +169,7 @@ namespace UnityEngine
 	public class Transform : Component
 	{
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		internal Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		internal Transform up;
 		internal List<Transform> children = new List<Transform>();
@@ -230,8 +230,8 @@ namespace UnityEngine
 	/// The engine's axes: Euler turns about z, then x, then y; Euler(0,90,0) turns (0,0,1) to (1,0,0).
 	public struct Quaternion
 	{
-		public float x, y, z, w;
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal float x, y, z, w;
+		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
 		static Quaternion Axis(float degrees, float ax, float ay, float az)
@@ -242,7 +242,7 @@ namespace UnityEngine
 		}
 
 		public static Quaternion Euler(float x, float y, float z) { return Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1); }
-		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
@@ -262,12 +262,12 @@ namespace UnityEngine
 	{
 		internal Vector3 position, scale;
 		internal Quaternion rotation;
-		public Vector3 MultiplyPoint(Vector3 p) { return position + rotation * new Vector3(p.x * scale.x, p.y * scale.y, p.z * scale.z); }
+		internal Vector3 MultiplyPoint(Vector3 p) { return position + rotation * new Vector3(p.x * scale.x, p.y * scale.y, p.z * scale.z); }
 	}
 
 	public struct Color
 	{
-		public float r, g, b, a;
+		internal float r, g, b, a;
 		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
 		public static Color green { get { return new Color(0, 1, 0); } }
 	}
