@@ -75,7 +75,7 @@ public static class Example
 	/// <summary>
 	/// The texts on the screen, the panels shown and where the player stands.
 	/// </summary>
-	public static string Status()
+	static string Status()
 	{
 		GameObject menu = GameObject.Find("MainMenuTimeText");
 		if (menu != null) return "[Menu] " + menu.GetComponent<Text>().text.Replace("\n", "");
@@ -95,7 +95,7 @@ public static class Example
 	/// <summary>
 	/// The maze from above, north up: # wall, . floor, f campfire, E exit lift, @ the player.
 	/// </summary>
-	public static string Map()
+	static string Map()
 	{
 		MazeGenerator generator = GameObject.Find("mazecontroller").GetComponent<MazeGenerator>();
 		Vector3 p = GameObject.Find("CharacterController").transform.position;
@@ -127,11 +127,6 @@ public static class Example
 		if (parent != null) g.transform.parent = parent.transform;
 		g.transform.localPosition = new Vector3(x, y, z);
 		return g;
-	}
-
-	static Text Label(string name)
-	{
-		return Make(name).AddComponent<Text>();
 	}
 
 	static void Menu()
@@ -262,7 +257,7 @@ public static class Example
 		generator.actualsizey = 11;
 		generator.trailtime = 250;
 		generator.agujeroprob = 5;
-		generator.leveltext = Label("level");
+		generator.leveltext = Make("level").AddComponent<Text>();
 		generator.googleAnalytics = analytics.AddComponent<GoogleAnalyticsV3>();
 		generator.textseed = "maze";
 	}

@@ -66,7 +66,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return self; } }
-		public bool activeInHierarchy { get { return self && (transform.up == null || transform.up.gameObject.activeInHierarchy); } }
+		internal bool activeInHierarchy { get { return self && (transform.up == null || transform.up.gameObject.activeInHierarchy); } }
 		internal bool inScene { get { return !destroyed && (transform.up == null ? !asset : transform.up.gameObject.inScene); } }
 		public bool active { get { return self; } set { SetActive(value); } }
 

@@ -269,17 +269,14 @@ public class GameTests
 		LoadMaze();
 		GameObject options = GameObject.Find("options"), music = GameObject.Find("music");
 		GameObject menu = options.GetComponent<ToogleMenu>().menu;
-		options.GetComponent<Toggle>().isOn = false;
-		options.SendMessage("OnValueChanged");
+		Action<GameObject, bool> set = (toggle, on) => { toggle.GetComponent<Toggle>().isOn = on; toggle.SendMessage("OnValueChanged"); };
+		set(options, false);
 		Assert.True(menu.activeSelf);
-		options.GetComponent<Toggle>().isOn = true;
-		options.SendMessage("OnValueChanged");
+		set(options, true);
 		Assert.False(menu.activeSelf);
-		music.GetComponent<Toggle>().isOn = false;
-		music.SendMessage("OnValueChanged");
+		set(music, false);
 		Assert.True(AudioListener.pause);
-		music.GetComponent<Toggle>().isOn = true;
-		music.SendMessage("OnValueChanged");
+		set(music, true);
 		Assert.False(AudioListener.pause);
 	}
 }
