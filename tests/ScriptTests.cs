@@ -54,8 +54,7 @@ public class ScriptTests
 		WebDebugger.server = "127.0.0.1:" + port;
 		WebDebugger.log("lift closed at 5");
 		Assert.Same(request, await Task.WhenAny(request, Task.Delay(10000)));
-		// The client escapes each % as %25 on the wire.
-		Assert.Equal("/lift%closed%at%5", System.Uri.UnescapeDataString(request.Result.Request.RawUrl));
+		Assert.Equal("/lift closed at 5", System.Uri.UnescapeDataString(request.Result.Request.RawUrl));
 		request.Result.Response.Close();
 		server.Stop();
 	}

@@ -17,7 +17,7 @@ public class MeshCombiner : MonoBehaviour {
 	
 	/// <summary>
 	/// Merges the meshes of the children, including this object's own mesh. Anything tagged "fire"
-	/// is skipped, which leaves an empty entry in the array.
+	/// is skipped and left out of the array.
 	/// </summary>
 	public void convine()
 	{
@@ -25,11 +25,13 @@ public class MeshCombiner : MonoBehaviour {
 		 CombineInstance[] combine = new CombineInstance[meshFilters.Length];
 		
 		 int i = 0;
+		 int n = 0;
 		 while (i < meshFilters.Length) {
 		     if(meshFilters[i].tag != "fire")
 		     {
-		     combine[i].mesh = meshFilters[i].sharedMesh;
-		     combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
+		     combine[n].mesh = meshFilters[i].sharedMesh;
+		     combine[n].transform = meshFilters[i].transform.localToWorldMatrix;
+		     n++;
 		     if(RemoveChildrens)
 		     {
 		     	meshFilters[i].gameObject.active = false;
@@ -37,6 +39,7 @@ public class MeshCombiner : MonoBehaviour {
 		     }
 		     i++;
 		 }
+		 System.Array.Resize(ref combine, n);
 		
 		 // A new Mesh is assigned before combining so that a shared mesh asset is not overwritten.
 		 transform.GetComponent<MeshFilter>().mesh = new Mesh();

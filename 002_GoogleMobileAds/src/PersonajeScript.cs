@@ -23,13 +23,14 @@ public class PersonajeScript : MonoBehaviour {
 	//encargado de setear el tiempo del trail
 	public void ChengeTrailTime(float timetrail)
 	{
-	// A time of 0 turns the trail off, and nothing here turns it back on.
+	// A time of 0 turns the trail off; any other time turns it back on.
 	if(timetrail == 0)
 	{
 	trail.enabled = false;
 	}
 	else
 	{
+	trail.enabled = true;
 	trail.time = timetrail;
 	}
 	}

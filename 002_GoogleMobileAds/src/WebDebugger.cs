@@ -8,8 +8,8 @@ public static class WebDebugger
  public static void log(string content)
 {
 UnityEngine.Debug.Log(content);
-// Spaces become % so the text can be sent as part of the URL path.
-content = content.Replace(" ","%");
+// Escaped so the text can be sent as part of the URL path.
+content = System.Uri.EscapeDataString(content);
 string makewww = "http://"+server+"/"+content;
  WWW debug = new WWW(makewww);
 }
