@@ -100,6 +100,7 @@ public class GameTests
 		Assert.Equal("DoorOpen", main.state);
 
 		float played = ClockScript.current.timesum;
+		PlayerPrefs.SetFloat("trailtime", 230);
 		player.position = inside;
 		Engine.Frame();
 		Assert.Equal("CloseDoor", exit.animator.state);
@@ -114,7 +115,7 @@ public class GameTests
 		TrailRenderer trail = player.GetComponent<TrailRenderer>();
 		Assert.Equal(-1, trail.time);
 		Example.Frames(3);
-		Assert.Equal(250, trail.time);
+		Assert.Equal(230, trail.time);
 		// The camera offset is now 180: a drag of no length faces the body that way.
 		Touch(600, 300, TouchPhase.Began);
 		Touch(600, 300, TouchPhase.Moved);

@@ -8,8 +8,8 @@ public class PersonajeScript : MonoBehaviour {
 	//encargado de borrar el trail
 	public void removetrail()
 	{
-	// A negative time clears the trail points at once. After 0.05 s the time goes back to a fixed
-	// 250, not to the level's trail time.
+	// A negative time clears the trail points at once. After 0.05 s the time goes back to the
+	// level's trail time.
 	trail.time = -1f;	
 	Invoke("ResetTrails",0.05f);
 	}
@@ -17,7 +17,7 @@ public class PersonajeScript : MonoBehaviour {
 	//reaviva el trail
 	public void ResetTrails()
 	{
-	trail.time = 250;
+	trail.time = PlayerPrefs.GetFloat("trailtime");
 	}
 	
 	//encargado de setear el tiempo del trail
