@@ -1,9 +1,8 @@
 using System;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 [Serializable]
-public partial class CameraController : MonoBehaviour {
+public class CameraController : MonoBehaviour {
 
 	public GameObject body;
 	private float xAngle;
@@ -18,17 +17,17 @@ public partial class CameraController : MonoBehaviour {
 	public CameraController()
 	{
 		// Field initial value; changeoffset adds to it cumulatively.
-		offsetcamerax=(float)90;
+		offsetcamerax=90;
 	}
 
 	public virtual void Start()
 	{
 		xAngle=0;
 		yAngle=0;
-		transform.rotation = Quaternion.Euler(yAngle, xAngle, (float)0);
+		transform.rotation = Quaternion.Euler(yAngle, xAngle, 0);
 		mitadscreenx = Screen.width/2;
-		body.transform.rotation = Quaternion.Euler((float)0, (float)90, (float)0);
-		transform.rotation = Quaternion.Euler((float)0, (float)90, (float)0);
+		body.transform.rotation = Quaternion.Euler(0, 90, 0);
+		transform.rotation = Quaternion.Euler(0, 90, 0);
 	}
 
 	public virtual void  changeoffset( float offset)
@@ -46,22 +45,22 @@ public partial class CameraController : MonoBehaviour {
 			{
 				if (Input.GetTouch(i).phase == TouchPhase.Began)
 				{
-					firstpoint = (Vector3)(Input.GetTouch(i).position);
+					firstpoint = Input.GetTouch(i).position;
 					xAngTemp = xAngle;
 					yAngTemp = yAngle;
 				}
 
 				if (Input.GetTouch(i).phase == TouchPhase.Moved)
 				{
-					secondpoint = (Vector3)(Input.GetTouch(i).position);
+					secondpoint = Input.GetTouch(i).position;
 					// Each drag is measured from where the touch began, relative to the angles
 					// saved then; a full screen-width drag adds 180, which becomes 270 degrees of
 					// turn after the 1.5 scale below.
 					xAngle = xAngTemp + ((secondpoint.x - firstpoint.x) * 180) / Screen.width;
 					yAngle = yAngTemp - ((secondpoint.y - firstpoint.y) * 90) / Screen.height;
 
-					body.transform.rotation = Quaternion.Euler((float)0, (xAngle*1.5f) +(float)offsetcamerax, (float)0);
-					transform.rotation = Quaternion.Euler(yAngle*1.5f, (xAngle*1.5f)+(float)offsetcamerax, (float)0);
+					body.transform.rotation = Quaternion.Euler(0, (xAngle*1.5f) +offsetcamerax, 0);
+					transform.rotation = Quaternion.Euler(yAngle*1.5f, (xAngle*1.5f)+offsetcamerax, 0);
 				}
 			}
 		}

@@ -481,7 +481,7 @@ public class MazeGenerator : MonoBehaviour {
 		 actualcontainer[1].SendMessage("convine");
 		 actualcontainer[3].SendMessage("convine");
 		 actualcontainer[1].GetComponent<Renderer>().material = wallmaterials[Random.Range(0,wallmaterials.Length)];
-		 actualcontainer[3].GetComponent<Renderer>().material = MaderaMaterial;;
+		 actualcontainer[3].GetComponent<Renderer>().material = MaderaMaterial;
 		 // The floor material is copied into a shared temporary material and tiled 1000 times, so
 		 // the assets in the library are not changed.
 		 temppisomaterial.CopyPropertiesFromMaterial(pisomaterials[Random.Range(0,pisomaterials.Length)]);

@@ -1,5 +1,4 @@
 using System;
-using Random = UnityEngine.Random;
 using UnityEngine;
 
 /// <summary>
